@@ -119,7 +119,12 @@ public class UIController : MonoBehaviour {
    
 
 	public void OnCLickWatchVideo(){
-			
+		source.Play ();
+		Time.timeScale = 1f ;
+		if (AddsManager.Instance)
+		{
+			AddsManager.Instance.ShowRewardedVideo (OnVideoComplete);
+		}
 	}
 
 	public void OnVideoComplete(){

@@ -33,6 +33,7 @@ public class WeaponSelection : MonoBehaviour {
 	public int grenadePrice ;
 
 	public Text totalCash ;
+	public int freeCashAmount ;
 	[HideInInspector]
 	public WeaponStatus selectedWeapon;
 	[HideInInspector]
@@ -286,6 +287,7 @@ public class WeaponSelection : MonoBehaviour {
     }
     public void ShowRewardedAd()
     {
+        AddsManager.Instance.ShowRewardedVideo (() => PrefsManager.setTotalCash (freeCashAmount));
     }
 
 }
