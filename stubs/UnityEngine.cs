@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine, which no registry serves: only the members that the game's scripts
-// and the example call. Objects, components, activation, frames on a game clock, Invoke, coroutines and
-// PlayerPrefs in memory; no physics, no rendering.
+// Stand-in for the Unity engine: the members that the game's scripts and the example call.
+// Objects, components, activation, frames on a game clock, Invoke, coroutines, PlayerPrefs in memory.
 using System ;
 using System.Collections ;
 using System.Collections.Generic ;
@@ -139,22 +138,17 @@ namespace UnityEngine {
 
 	public struct Vector3 {
 		public float x, y, z ;
-		public Vector3 (float x, float y, float z) {
-			this.x = x ;
-			this.y = y ;
-			this.z = z ;
-		}
+		public Vector3 (float x, float y, float z) { this.x = x ; this.y = y ; this.z = z ; }
 	}
 
 	public struct Quaternion {
 		public Vector3 eulerAngles ;
 		public float x, z ;
 
-		// The rotation about z, then x, then y, as Unity turns Euler angles.
-		public Quaternion (Vector3 angles) {
-			eulerAngles = angles ;
-			double half = Math.PI / 360, cx = Math.Cos (angles.x * half), sx = Math.Sin (angles.x * half) ;
-			double cy = Math.Cos (angles.y * half), sy = Math.Sin (angles.y * half), cz = Math.Cos (angles.z * half), sz = Math.Sin (angles.z * half) ;
+		// The turn about z, then x, then y, as Unity reads Euler angles.
+		public Quaternion (Vector3 e) {
+			eulerAngles = e ;
+			double h = Math.PI / 360, cx = Math.Cos (e.x * h), sx = Math.Sin (e.x * h), cy = Math.Cos (e.y * h), sy = Math.Sin (e.y * h), cz = Math.Cos (e.z * h), sz = Math.Sin (e.z * h) ;
 			x = (float) (cy * sx * cz + sy * cx * sz) ;
 			z = (float) (cy * cx * sz - sy * sx * cz) ;
 		}
@@ -162,12 +156,7 @@ namespace UnityEngine {
 
 	public struct Color {
 		public float r, g, b, a ;
-		public Color (float r, float g, float b, float a) {
-			this.r = r ;
-			this.g = g ;
-			this.b = b ;
-			this.a = a ;
-		}
+		public Color (float r, float g, float b, float a) { this.r = r ; this.g = g ; this.b = b ; this.a = a ; }
 		public override string ToString () { return $"RGBA({r}, {g}, {b}, {a})" ; }
 	}
 
