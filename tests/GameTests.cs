@@ -56,12 +56,14 @@ public class GameTests {
 	public void BuyingAGunWithEnoughCash () {
 		PrefsManager.setTotalCash (1000) ;
 		shows (play ("Main", "OnClickGunButton 2", "OnClickBuy true"), "primaryBuyPopUp") ;
-		shows (play (null, "OnClickYes true", "onClickGunsCatoguryButton Secondary", "OnClickSecondaryGunButton 1", "OnClickBuy false", "OnClickYes false"), "cash: 450") ;
+		string screen = play (null, "OnClickYes true", "onClickGunsCatoguryButton Secondary", "OnClickSecondaryGunButton 1", "OnClickBuy false", "OnClickYes false") ;
+		Assert.DoesNotContain ("BuyPopUp", screen) ;
+		shows (screen, "cash: 450") ;
 		Assert.Equal (PrefsManager.unLocked, PrefsManager.getGunStatus (2)) ;
 		Assert.Equal (PrefsManager.unLocked, PrefsManager.getSecondaryStatus (1)) ;
-		string screen = play (null, "onClickGunsCatoguryButton Primary", "OnClickGunButton 3", "OnClickBuy true", "OnClickNo true") ;
+		screen = play (null, "onClickGunsCatoguryButton Primary", "OnClickGunButton 1", "OnClickBuy true", "OnClickNo true") ;
 		Assert.DoesNotContain ("BuyPopUp", screen) ;
-		shows (screen, "cash: 450", "primaryPrice: 800") ;
+		shows (screen, "cash: 450", "primaryPrice: 250") ;
 	}
 
 	[Fact]
@@ -109,9 +111,10 @@ public class GameTests {
 
 	[Fact]
 	public void KillingAWaveBringsTheNext () {
-		play ("Gameplay", "OnCLickLevelStart") ;
+		play ("Gameplay", "OnCLickLevelStart", "wait 1") ;
 		shows (kill (3), "waveMessage: Wave 2", "wave: 2", "level1Wave2, enemy1, enemy2, enemy3") ;
-		shows (kill (3), "levelCompleteDialog") ;
+		shows (kill (3), "levelCompleteDialog", "time: 0 : 1") ;
+		shows (play (null, "wait 2"), "time: 0 : 1") ;
 	}
 
 	[Fact]
