@@ -54,12 +54,7 @@ public static class Game {
 	static void kill () {
 		LevelsController level = MonoBehaviour.all.OfType<LevelsController> ().First () ;
 		Transform wave = level.currentLevel.levelsWave [level.levelsWave].waveParent.transform ;
-		for (int i = 0 ; i < wave.childCount ; i ++) {
-			if (wave.GetChild (i).gameObject.activeSelf) {
-				wave.GetChild (i).gameObject.SetActive (false) ;
-				return ;
-			}
-		}
+		Enumerable.Range (0, wave.childCount).Select (i => wave.GetChild (i).gameObject).FirstOrDefault (enemy => enemy.activeSelf)?.SetActive (false) ;
 	}
 
 	// Each active Text as `name: text`, each active Image with its sprite or fill, then the other objects that are open.
