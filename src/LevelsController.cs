@@ -47,9 +47,10 @@ public class LevelsController : MonoBehaviour {
 
 	// The living enemies of the current wave are its active children.
 	int enemiesLeft () {
+		Transform parent = wave () ;
 		int left = 0 ;
-		for (int i = 0 ; i < wave ().childCount ; i ++) {
-			if (wave ().GetChild (i).gameObject.activeSelf) left ++ ;
+		for (int i = 0 ; i < parent.childCount ; i ++) {
+			if (parent.GetChild (i).gameObject.activeSelf) left ++ ;
 		}
 		return left ;
 	}
