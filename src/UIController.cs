@@ -113,6 +113,7 @@ public class UIController : MonoBehaviour {
 	public void OnCLickUnPause()
 	{
 		source.Play ();
+		CancelInvoke ("timeZero") ;
 		Time.timeScale = 1f ;
 		pauseDialog.SetActive (false);
 	}
@@ -120,6 +121,7 @@ public class UIController : MonoBehaviour {
 
 	public void OnCLickWatchVideo(){
 		source.Play ();
+		CancelInvoke ("timeZero") ;
 		Time.timeScale = 1f ;
 		if (AddsManager.Instance)
 		{
@@ -203,8 +205,9 @@ public class UIController : MonoBehaviour {
 		PrefsManager.setTotalCash (levelComReward + levelHeadRward + levelFrienRard);
         PrefsManager.setLevelCompleteStatus(PrefsManager.getCurrentLevel(), PrefsManager.completed);
 
-		if (PrefsManager.getLevelBestTime (PrefsManager.getCurrentLevel ()) > _levelController.levelsTime) {
-			PrefsManager.setLevelBestTime (PrefsManager.getCurrentLevel (), _levelController.levelsTime);
+		int usedTime = _levelController.currentLevel.mode == LevelMode.Time ? _levelController.currentLevel.levelTime - _levelController.levelsTime + timeUsedBeforeVideo : _levelController.levelsTime ;
+		if (PrefsManager.getLevelBestTime (PrefsManager.getCurrentLevel ()) > usedTime) {
+			PrefsManager.setLevelBestTime (PrefsManager.getCurrentLevel (), usedTime);
 		}
 
 		if (PrefsManager.getLevelsStars (PrefsManager.getCurrentLevel ()) < _levelController.levelsStar) {

@@ -97,7 +97,14 @@ namespace UnityEngine {
 			GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (this, null) ;
 		}
 
-		public void Invoke (string method, float delay) { StartCoroutine (Later (method, delay)) ; }
+		List<(string method, IEnumerator routine)> invokes = new List<(string, IEnumerator)> () ;
+
+		public void Invoke (string method, float delay) {
+			invokes.Add ((method, Later (method, delay))) ;
+			StartCoroutine (invokes [^1].routine) ;
+		}
+
+		public void CancelInvoke (string method) { routines.RemoveAll (routine => invokes.Contains ((method, routine.routine))) ; }
 
 		IEnumerator Later (string method, float delay) {
 			yield return new WaitForSeconds (delay) ;

@@ -123,6 +123,7 @@ public class GameTests {
 		string screen = play (null, "OnCLickUnPause", "wait 2") ;
 		Assert.DoesNotContain ("pauseDialog", screen) ;
 		shows (screen, "time: 0 : 3") ;
+		shows (play (null, "OnCLickPause", "OnCLickUnPause", "wait 3"), "time: 0 : 6") ;
 	}
 
 	[Fact]
@@ -135,10 +136,11 @@ public class GameTests {
 	[Fact]
 	public void VideoContinuesTheGame () {
 		PrefsManager.setCurrentLevel (1) ;
-		string screen = play ("Gameplay", "OnCLickLevelStart", "wait 32", "OnCLickWatchVideo", "wait 2") ;
+		string screen = play ("Gameplay", "OnCLickLevelStart", "wait 30.5", "OnCLickWatchVideo", "wait 2") ;
 		Assert.DoesNotContain ("gameOver", screen) ;
 		shows (screen, "time: 0 : 28") ;
 		shows (kill (6), "usedTime: 32 sec") ;
+		Assert.Equal (32, PrefsManager.getLevelBestTime (1)) ;
 	}
 
 	[Fact]
