@@ -213,11 +213,7 @@ public class UIController : MonoBehaviour {
 		if (PrefsManager.getLevelsStars (PrefsManager.getCurrentLevel ()) < _levelController.levelsStar) {
 			PrefsManager.setLevelsStars (PrefsManager.getCurrentLevel (), _levelController.levelsStar);
 		}
-		if (_levelController.currentLevel.mode == LevelMode.FreeTime) {
-			usedTimeText.text  = _levelController.levelsTime + " sec" ;
-		}else if (_levelController.currentLevel.mode == LevelMode.Time) {
-			usedTimeText.text  = (_levelController.currentLevel.levelTime - _levelController.levelsTime + timeUsedBeforeVideo) + " sec" ;
-		}
+		usedTimeText.text  = usedTime + " sec" ;
 		headshotText.text = _levelController.levelsHeadshot.ToString () ;
 		CashText.text = (levelComReward + levelHeadRward + levelFrienRard).ToString () ;
 		for(int i = 0 ; i < playerLevelStar.Length ; i ++){
