@@ -57,10 +57,9 @@ public class UIController : MonoBehaviour {
 		} else {
 			hudHeadshotText.text = "0" ;
 		}
-		int minut = _levelController.levelsTime / 60;
-		int seccund = _levelController.levelsTime % 60 ;
-		string timeString = minut + " : " +seccund  ;
-		hudTimeText.text = timeString ;
+		int minutes = _levelController.levelsTime / 60;
+		int seconds = _levelController.levelsTime % 60 ;
+		hudTimeText.text = minutes + " : " +seconds  ;
 		for(int i = 0 ; i < hudLevelStar.Length ; i ++){
 			hudLevelStar [i].SetActive (false) ;
 		}
@@ -199,10 +198,10 @@ public class UIController : MonoBehaviour {
 
     public void LevelComplete(){
         RateUS_Popup.instance.CheckRateUS() ;
-        int levelComReward = _levelController.levelsReward * _levelController.levelsStar ;
-		int levelHeadRward = _levelController.currentLevel.rewardFor1HeadShot * _levelController.levelsHeadshot ;
-		int levelFrienRard = _levelController.currentLevel.rewardFor1SavedFriendly * _levelController.levelsFriendly ;
-		PrefsManager.setTotalCash (levelComReward + levelHeadRward + levelFrienRard);
+        int levelCompleteReward = _levelController.levelsReward * _levelController.levelsStar ;
+		int headshotReward = _levelController.currentLevel.rewardFor1HeadShot * _levelController.levelsHeadshot ;
+		int friendlyReward = _levelController.currentLevel.rewardFor1SavedFriendly * _levelController.levelsFriendly ;
+		PrefsManager.setTotalCash (levelCompleteReward + headshotReward + friendlyReward);
         PrefsManager.setLevelCompleteStatus(PrefsManager.getCurrentLevel(), PrefsManager.completed);
 
 		int usedTime = _levelController.currentLevel.mode == LevelMode.Time ? _levelController.currentLevel.levelTime - _levelController.levelsTime + timeUsedBeforeVideo : _levelController.levelsTime ;
@@ -215,7 +214,7 @@ public class UIController : MonoBehaviour {
 		}
 		usedTimeText.text  = usedTime + " sec" ;
 		headshotText.text = _levelController.levelsHeadshot.ToString () ;
-		CashText.text = (levelComReward + levelHeadRward + levelFrienRard).ToString () ;
+		CashText.text = (levelCompleteReward + headshotReward + friendlyReward).ToString () ;
 		for(int i = 0 ; i < playerLevelStar.Length ; i ++){
 			playerLevelStar [i].SetActive (false) ;
 		}
