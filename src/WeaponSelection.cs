@@ -172,14 +172,14 @@ public class WeaponSelection : MonoBehaviour {
 		CanvasGroupObjet.interactable = false;
 			weaponStatusRef.GetComponent<WeaponStatus> ().lockObject.SetActive (false);
 
-		float timecount = 0;
-		float targertAngle = 0;
-		float currentangle = gunParent.transform.rotation.eulerAngles.y;
+		float timeCount = 0;
+		float targetAngle = 0;
+		float currentAngle = gunParent.transform.rotation.eulerAngles.y;
 		float speed = 0;
 
 
-		targertAngle = (currentIndex - 1) * (360 / (primaryGuns.Length - 1));
-		speed = 5 / (currentangle - targertAngle);
+		targetAngle = (currentIndex - 1) * (360 / (primaryGuns.Length - 1));
+		speed = 5 / (currentAngle - targetAngle);
 
 		if (speed < 0) {
 			speed *= -1;
@@ -188,16 +188,16 @@ public class WeaponSelection : MonoBehaviour {
 			speed = 0.1f;
 		}
 		Debug.Log ("speed :" + speed);
-		Debug.Log ("Target angle :" + targertAngle);
-		Debug.Log ("currentangle :" + currentangle);
+		Debug.Log ("Target angle :" + targetAngle);
+		Debug.Log ("currentangle :" + currentAngle);
 		
 		do {
 			Debug.Log ("came here");
-			timecount = timecount + speed;
-			float yRotation = Mathf.Lerp (currentangle, targertAngle, timecount);
+			timeCount = timeCount + speed;
+			float yRotation = Mathf.Lerp (currentAngle, targetAngle, timeCount);
 			gunParent.transform.eulerAngles = new Vector3 (gunParent.transform.rotation.x, yRotation, gunParent.transform.rotation.z);
 			yield return new WaitForSeconds (0.05f);
-		} while (timecount < 1);
+		} while (timeCount < 1);
 
 
 		if (PrefsManager.getGunStatus (PrefsManager.getSelectedGun ()) == PrefsManager.unLocked) {
@@ -277,7 +277,7 @@ public class WeaponSelection : MonoBehaviour {
 			grenadeAmountText.text = PrefsManager.getGrenadesAmount ().ToString();
 		} else {
 			notEnoughCash.SetActive (true);
-			mainCanvas.interactable = (false);
+			mainCanvas.interactable = false;
 		}
 	}
 
