@@ -39,7 +39,7 @@ public class WeaponStatus : MonoBehaviour {
 				buyBtn.SetActive (true);
 				lockObject.SetActive (true);
 				pricePanel.SetActive (true);
-				pricePanel.transform.GetChild (1).transform.gameObject.GetComponent<Text> ().text = gunPrice.ToString ();
+				pricePanel.transform.GetChild (1).GetComponent<Text> ().text = gunPrice.ToString ();
 				playBtn.SetActive (false);
 			}
 		} else {
@@ -52,7 +52,7 @@ public class WeaponStatus : MonoBehaviour {
 				buyBtn.SetActive (true);
 				lockObject.SetActive (true);
 				pricePanel.SetActive (true);
-				pricePanel.transform.GetChild (1).transform.gameObject.GetComponent<Text> ().text = gunPrice.ToString ();
+				pricePanel.transform.GetChild (1).GetComponent<Text> ().text = gunPrice.ToString ();
 			}
 		}
 	}
